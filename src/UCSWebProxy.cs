@@ -775,7 +775,7 @@ namespace lorrevia.com.UCS.WebGate
             }
             set
             {
-                BSTRX xBSTRX = new BSTRX(value, BSTRX.StringStyle.JoinXML);
+                BSTRX xBSTRX = new BSTRX(value, BSTRX.StringStyle.Plain);
                 this.OwnerID = xBSTRX[0];
                 this.OwnerCD = xBSTRX[1];
                 this.NodeID = xBSTRX[2];

@@ -1,0 +1,13 @@
+namespace lorrevia.com.UCS.Common
+{
+    public static class INIInstanceENV
+    {
+        public static string NodeInstanceID
+        {
+            get
+            {
+                return UCSAgentINI.GetString("Instance", "NodeInstanceID");
+            }
+        }
+    }
+}

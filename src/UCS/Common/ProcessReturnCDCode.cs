@@ -1,0 +1,9 @@
+namespace lorrevia.com.UCS.Common
+{
+    public enum ProcessReturnCDCode
+    {
+        Complete,
+        FailRetry,
+        FailSaveWebServer,
+    }
+}

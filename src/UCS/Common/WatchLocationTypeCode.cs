@@ -1,0 +1,8 @@
+namespace lorrevia.com.UCS.Common
+{
+    public enum WatchLocationTypeCode
+    {
+        Inside = 1,
+        Outside = 2,
+    }
+}

@@ -1,0 +1,18 @@
+using System.Net;
+
+namespace lorrevia.com.UCS.Rest
+{
+    public class UCSRestResponse
+    {
+        public HttpStatusCode StatusCode
+        {
+            get;
+            set;
+        }
+        public string Content
+        {
+            get;
+            set;
+        }
+    }
+}

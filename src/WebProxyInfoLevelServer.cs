@@ -1,0 +1,6 @@
+namespace lorrevia.com.UCS.WebGate
+{
+    internal class WebProxyInfoLevelServer
+    {
+    }
+}
