@@ -455,7 +455,7 @@ namespace lorrevia.com.UCS.WebGate
             outIsPrimary = true;
             for (int ai = 0; ; ai++)
             {
-                if (doGetIsPrimay(out outIsPrimary) == true)
+                if (doGetIsPrimary(out outIsPrimary) == true)
                 {
                     return true;
                 }
@@ -467,7 +467,7 @@ namespace lorrevia.com.UCS.WebGate
             }
             return false;
         }
-        bool doGetIsPrimay(out bool outIsPrimary)
+        bool doGetIsPrimary(out bool outIsPrimary)
         {
             doClearMessage();
             outIsPrimary = true;
