@@ -494,16 +494,16 @@ namespace lorrevia.com.UCS.WebGate
             outDefineNumber_Node_ErrorExcept = -1;
             outDefineNumber_Owner_ErrorCondition = -1;
             outDefineNumber_Owner_ErrorExcept = -1;
-            int[] outDefineNumbers_Node = new int[0];
-            int[] outDefineNumbers_Owner = new int[0];
+            int[] xDefineNumbers_Node = new int[0];
+            int[] xDefineNumbers_Owner = new int[0];
             for (int ai = 0; ; ai++)
             {
-                if (doGetDefineNumbers(out outINIFileUploadNumber, out outDefineNumbers_Node, out outDefineNumbers_Owner) == true)
+                if (doGetDefineNumbers(out outINIFileUploadNumber, out xDefineNumbers_Node, out xDefineNumbers_Owner) == true)
                 {
-                    outDefineNumber_Node_ErrorCondition = outDefineNumbers_Node[0];
-                    outDefineNumber_Node_ErrorExcept = outDefineNumbers_Node[1];
-                    outDefineNumber_Owner_ErrorCondition = outDefineNumbers_Owner[0];
-                    outDefineNumber_Owner_ErrorExcept = outDefineNumbers_Owner[1];
+                    outDefineNumber_Node_ErrorCondition = xDefineNumbers_Node[0];
+                    outDefineNumber_Node_ErrorExcept = xDefineNumbers_Node[1];
+                    outDefineNumber_Owner_ErrorCondition = xDefineNumbers_Owner[0];
+                    outDefineNumber_Owner_ErrorExcept = xDefineNumbers_Owner[1];
                     return true;
                 }
                 if (ai >= this.RetryCount)
@@ -551,18 +551,18 @@ namespace lorrevia.com.UCS.WebGate
             outErrorConditionStrings_VirtualMemory = new string[0];
             for (int ai = 0; ; ai++)
             {
-                string outString;
-                if (doGetErrorConditions(inNodeID, out outDefineNumber, out outString) == true)
+                string xErrorConditionString;
+                if (doGetErrorConditions(inNodeID, out outDefineNumber, out xErrorConditionString) == true)
                 {
-                    BSTRX x1 = new BSTRX(outString, BSTRX.StringStyle.Plain);
-                    outErrorConditionStrings_EventLog = new BSTRX(x1[0], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_TextLog = new BSTRX(x1[1], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_CPUBusy = new BSTRX(x1[2], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_Custom = new BSTRX(x1[3], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_DiskBusy = new BSTRX(x1[4], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_DiskSpace = new BSTRX(x1[5], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_PhysicalMemory = new BSTRX(x1[6], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorConditionStrings_VirtualMemory = new BSTRX(x1[7], BSTRX.StringStyle.JoinXML).Items;
+                    BSTRX xBSTRX = new BSTRX(xErrorConditionString, BSTRX.StringStyle.Plain);
+                    outErrorConditionStrings_EventLog = new BSTRX(xBSTRX[0], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_TextLog = new BSTRX(xBSTRX[1], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_CPUBusy = new BSTRX(xBSTRX[2], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_Custom = new BSTRX(xBSTRX[3], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_DiskBusy = new BSTRX(xBSTRX[4], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_DiskSpace = new BSTRX(xBSTRX[5], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_PhysicalMemory = new BSTRX(xBSTRX[6], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorConditionStrings_VirtualMemory = new BSTRX(xBSTRX[7], BSTRX.StringStyle.JoinXML).Items;
                     return true;
                 }
                 if (ai >= this.RetryCount)
@@ -616,12 +616,12 @@ namespace lorrevia.com.UCS.WebGate
             outErrorExceptStrings_TextLog = new string[0];
             for (int ai = 0; ; ai++)
             {
-                string outString;
-                if (doGetErrorExcepts(inNodeID, out outDefineNumber, out outString) == true)
+                string xErrorExceptString;
+                if (doGetErrorExcepts(inNodeID, out outDefineNumber, out xErrorExceptString) == true)
                 {
-                    BSTRX x1 = new BSTRX(outString, BSTRX.StringStyle.Plain);
-                    outErrorExceptStrings_EventLog = new BSTRX(x1[0], BSTRX.StringStyle.JoinXML).Items;
-                    outErrorExceptStrings_TextLog = new BSTRX(x1[1], BSTRX.StringStyle.JoinXML).Items;
+                    BSTRX xBSTRX = new BSTRX(xErrorExceptString, BSTRX.StringStyle.Plain);
+                    outErrorExceptStrings_EventLog = new BSTRX(xBSTRX[0], BSTRX.StringStyle.JoinXML).Items;
+                    outErrorExceptStrings_TextLog = new BSTRX(xBSTRX[1], BSTRX.StringStyle.JoinXML).Items;
                     return true;
                 }
                 if (ai >= this.RetryCount)
